@@ -1,5 +1,4 @@
-// The engine's part for the scenes: builds each scene's objects when it loads and hands the player's
-// pointer and drags to the scripts, as Unity's scenes and event system would.
+// The engine's part: builds each scene's objects when it loads and hands input to the scripts.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -32,7 +31,6 @@ public static class Game {
 
         var ball = new GameObject("Ball");
         ball.transform.position = new Vector3(-6, 3);
-        ball.transform.localScale = new Vector3(0.5f, 0.5f, 1);
         ball.AddComponent<Rigidbody2D>().gravityScale = 0;
         ball.AddComponent<Collider2D>();
         ball.AddComponent<AudioSource>();
@@ -54,7 +52,9 @@ public static class Game {
         turning.Switchable = true;
         turning.SwitchDirectionTransform = Child(gear, "Direction", 5).AddComponent<RectTransform>();
 
-        Piece("Ghif", 50).AddComponent<Collider2D>();
+        var ghif = Piece("Ghif", 50);
+        ghif.AddComponent<Collider2D>();
+        ghif.AddComponent<Ghif>();
 
         var tnt = Piece("TNT", 150);
         tnt.AddComponent<Collider2D>().isTrigger = true;
@@ -67,9 +67,9 @@ public static class Game {
 
         var hinge = Piece("Hinge", 200);
         var sliding = hinge.AddComponent<DraggableHingeObstacle>();
-        sliding.Down = Child(hinge, "Down", 0).AddComponent<Collider2D>();
+        sliding.Down = Child(hinge, "Down").AddComponent<Collider2D>();
         sliding.Down.transform.localScale = new Vector3(0.5f, 0.5f, 1);
-        sliding.Top = Child(hinge, "Top", 0).AddComponent<Rigidbody2D>();
+        sliding.Top = Child(hinge, "Top").AddComponent<Rigidbody2D>();
         sliding.Top.gameObject.AddComponent<HingeJoint2D>();
         sliding.MinX = -2;
         sliding.MaxX = 2;
@@ -98,7 +98,7 @@ public static class Game {
         return piece;
     }
 
-    static GameObject Child(GameObject parent, string name, int layer) {
+    static GameObject Child(GameObject parent, string name, int layer = 0) {
         var child = new GameObject(name) { layer = layer };
         child.transform.parent = parent.transform;
         return child;
@@ -110,25 +110,18 @@ public static class Game {
         Input.mousePosition = position;
     }
 
-    public static void Tap(Vector2 position) {
-        Touch(position, TouchPhase.Began);
-        Engine.Frame(Step);
-        Touch(position, TouchPhase.Ended);
-        Engine.Frame(Step);
-    }
-
     // A drag from a shop button to the drop point, as the event system calls the button's handlers.
     public static void Drag(Obstacle button, Vector2 to) {
         var from = new Vector2(Screen.width - 100, Screen.height / 2);
         Touch(from, TouchPhase.Began);
         button.OnBeginDrag(new PointerEventData { position = from });
-        Engine.Frame(Step);
+        Run(1);
         Touch(to, TouchPhase.Moved);
         button.OnDrag(new PointerEventData { position = to });
-        Engine.Frame(Step);
+        Run(1);
         Touch(to, TouchPhase.Ended);
         button.OnEndDrag(new PointerEventData { position = to });
-        Engine.Frame(Step);
+        Run(1);
     }
 
     public static void Run(int frames) {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the frame loop that the host runs, with time, input and the camera.
+// Stand-in for the Unity engine: the frame loop, time, input and the camera.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -61,17 +61,16 @@ namespace UnityEngine {
         static void Contacts() {
             var colliders = Live<Collider2D>().Where(c => c.enabled).ToList();
             var touching = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++) {
-                    Collider2D a = colliders[i], b = colliders[j];
+            foreach (var a in colliders)
+                foreach (var b in colliders) {
                     if (Root(a) == Root(b) || !a.Meets(b.transform.position, b.transform.lossyScale, 0)) continue;
                     touching.Add((a, b));
                     bool first = !contacts.Contains((a, b));
                     if (a.isTrigger || b.isTrigger) {
-                        if (first) Tell(a, b, "OnTriggerEnter2D", false);
-                        Tell(a, b, "OnTriggerStay2D", false);
+                        if (first) Tell(a, "OnTriggerEnter2D", b);
+                        Tell(a, "OnTriggerStay2D", b);
                     }
-                    else if (first) Tell(a, b, "OnCollisionEnter2D", true);
+                    else if (first) Tell(a, "OnCollisionEnter2D", new Collision2D { collider = b });
                 }
             contacts = touching;
         }
@@ -82,9 +81,8 @@ namespace UnityEngine {
             return t;
         }
 
-        static void Tell(Collider2D a, Collider2D b, string message, bool collision) {
-            foreach (var m in a.gameObject.components.OfType<MonoBehaviour>().ToList()) Call(m, message, collision ? new Collision2D { collider = b } : b);
-            foreach (var m in b.gameObject.components.OfType<MonoBehaviour>().ToList()) Call(m, message, collision ? new Collision2D { collider = a } : a);
+        static void Tell(Collider2D a, string message, object other) {
+            foreach (var m in a.gameObject.components.OfType<MonoBehaviour>().ToList()) Call(m, message, other);
         }
     }
 
@@ -122,14 +120,9 @@ namespace UnityEngine {
 
     public class Camera : Behaviour {
         public float orthographicSize = 5f;
-        float? fixedAspect;
+        public float aspect = (float)Screen.width / Screen.height;
 
         public static Camera main => Engine.Live<Camera>().FirstOrDefault(c => c.enabled);
-
-        public float aspect {
-            get => fixedAspect ?? (float)Screen.width / Screen.height;
-            set => fixedAspect = value;
-        }
 
         public Vector3 ScreenToWorldPoint(Vector3 position) {
             Vector3 p = transform.position;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the UI text, the drag events and scene loading.
+// Stand-in for the Unity engine: UI text, drag events and scenes.
 using System;
 
 namespace UnityEngine.UI {

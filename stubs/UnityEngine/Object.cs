@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: objects, components and their copies; nothing is rendered.
+// Stand-in for the Unity engine: objects, components and copies.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

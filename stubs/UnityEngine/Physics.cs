@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: vectors and 2D physics bookkeeping, with no motion or collision response.
+// Stand-in for the Unity engine: vectors and 2D physics bookkeeping, no motion.
 using System;
 using System.Linq;
 
@@ -42,10 +42,8 @@ namespace UnityEngine {
 
         public static Vector3 insideUnitSphere {
             get {
-                while (true) {
-                    var v = new Vector3(Next(), Next(), Next());
-                    if (v.x * v.x + v.y * v.y + v.z * v.z <= 1) return v;
-                }
+                var v = new Vector3(Next(), Next(), Next());
+                return v.x * v.x + v.y * v.y + v.z * v.z <= 1 ? v : insideUnitSphere;
             }
         }
 
