@@ -115,7 +115,7 @@ namespace UnityEngine {
     }
 
     public static class Screen {
-        public static int width = 1920, height = 1080;
+        public static int width, height;
     }
 
     public class Camera : Behaviour {
