@@ -23,6 +23,7 @@ public class OccupationManager : MonoBehaviour {
         // Of two overlapping pieces, the later-placed one is refunded and destroyed; equal times
         // remove neither.
         if (mainValue > causeValue) {
+            registered.Remove(main);
             GameController.Instance.Budget += main.transform.parent.GetComponent<Assets.Scripts.Obstacles.IPlacable>().GetCost();
             Destroy(main.transform.parent.gameObject);
         }

@@ -84,12 +84,13 @@ public class JobTests {
     [Fact]
     public void OverlappingPieceIsRefundedAndTriggersAndRemoversGoAtStart() {
         var controller = Level();
-        Game.Drag(Game.Shop[1], Spot);
+        Game.Drag(Game.Shop[1], new Vector2(680, 500));
+        Game.Drag(Game.Shop[1], new Vector2(920, 500));
         Game.Drag(Game.Shop[0], Spot);
         Game.Run(1);
         Assert.NotNull(Find<Ghif>());
         Assert.Null(Find<Gear>());
-        Assert.Equal(950, controller.Budget);
+        Assert.Equal(900, controller.Budget);
         controller.StartGame();
         Game.Run(1);
         Assert.Null(Find<RemoveOnOccupation>());
